@@ -16,7 +16,7 @@ namespace Homograf.Tests
         //Cuadrado 2D A, B, C, D y su imagen A', B', C', D' por x' = 12x/w, y' = 12y/w, w = x/2+y/4+1
         static readonly string[] Origen2D = { "0,0", "2,0", "2,2", "0,2" };
         static readonly string[] Imagen2D = { "0,0", "12,0", "9.6,9.6", "0,16" };
-        //Tetraedro más el punto E y su imagen por la misma regla en 3D, w = (x+y+z)/2+1
+        //Tetraedro más el punto E y su imagen por x' = 6x/w, y' = 6y/w, z' = 6z/w, w = (x+y+z)/2+1
         static readonly string[] Origen3D = { "0,0,0", "2,0,0", "0,2,0", "0,0,2", "2,2,2" };
         static readonly string[] Imagen3D = { "0,0,0", "6,0,0", "0,6,0", "0,0,6", "3,3,3" };
 
