@@ -33,9 +33,10 @@ namespace Acad
             while ((linea = Console.ReadLine()) != null)
             {
                 MethodInfo metodo;
-                if (linea.Trim() == "") continue;
+                linea = linea.Trim();
+                if (linea == "") continue;
                 Console.Write("\nComando: " + linea);
-                if (!comandos.TryGetValue(linea.Trim(), out metodo))
+                if (!comandos.TryGetValue(linea, out metodo))
                     Console.Write("\nComando desconocido.");
                 else
                     try
