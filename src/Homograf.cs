@@ -33,36 +33,43 @@ namespace Homograf
             ppo.Message = "\nMarque el punto A : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto privilegiado
             ppo.Message = "\nMarque el punto B : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
              //Selección del tercer punto privilegiado
             ppo.Message = "\nMarque el punto C : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto privilegiado
             ppo.Message = "\nMarque el punto D : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del primer punto imagen
             ppo.Message = "\nMarque el punto A' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto imagen
             ppo.Message = "\nMarque el punto B' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto imagen
             ppo.Message = "\nMarque el punto C' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto imagen
             ppo.Message = "\nMarque el punto D' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D2 = ppRes.Value;
-            // Only the last prompt's status is checked. An earlier cancel leaves that point at its
-            // default value and still goes on.
+            // Each prompt's status is checked: a cancel at any of them ends the command before the
+            // matrix is built.
             if (ppRes.Status == PromptStatus.Cancel) return;
 
                          
@@ -84,30 +91,37 @@ namespace Homograf
             ppo.Message = "\nMarque el punto A : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del primer punto imagen
             ppo.Message = "\nMarque el punto A' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto privilegiado
             ppo.Message = "\nMarque el punto B : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto imagen
             ppo.Message = "\nMarque el punto B' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto privilegiado
             ppo.Message = "\nMarque el punto C : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto imagen
             ppo.Message = "\nMarque el punto C' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto privilegiado
             ppo.Message = "\nMarque el punto D : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto imagen
             ppo.Message = "\nMarque el punto D' : ";
             ppRes = doc.Editor.GetPoint(ppo);
@@ -137,22 +151,27 @@ namespace Homograf
             ppo.Message = "\nMarque el punto A : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto privilegiado
             ppo.Message = "\nMarque el punto B : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto privilegiado
             ppo.Message = "\nMarque el punto C : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto privilegiado
             ppo.Message = "\nMarque el punto D : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del quinto punto privilegiado
             ppo.Message = "\nMarque el punto E : ";
             ppRes = doc.Editor.GetPoint(ppo);
             E1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
 
 
 
@@ -160,28 +179,32 @@ namespace Homograf
             ppo.Message = "\nMarque el punto A' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
 
             //Selección del segundo punto imagen
             ppo.Message = "\nMarque el punto B' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
 
             //Selección del tercer punto imagen
             ppo.Message = "\nMarque el punto C' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
 
             //Selección del cuarto punto imagen
             ppo.Message = "\nMarque el punto D' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
 
             //Selección del quinto punto imagen
             ppo.Message = "\nMarque el punto E' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             E2 = ppRes.Value;
 
-            // Only the cancel on E' is caught. Earlier cancels are not checked.
+            // As in Def4p, a cancel at any prompt ends the command.
             if (ppRes.Status == PromptStatus.Cancel) return;
 
                
@@ -207,39 +230,48 @@ namespace Homograf
             ppo.Message = "\nMarque el punto A : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
            
             //Selección del primer punto imagen
             ppo.Message = "\nMarque el punto A' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             A2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto privilegiado
             ppo.Message = "\nMarque el punto B : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del segundo punto imagen
             ppo.Message = "\nMarque el punto B' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             B2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto privilegiado
             ppo.Message = "\nMarque el punto C : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del tercer punto imagen
             ppo.Message = "\nMarque el punto C' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             C2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto privilegiado
             ppo.Message = "\nMarque el punto D : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del cuarto punto imagen
             ppo.Message = "\nMarque el punto D' : ";
             ppRes = doc.Editor.GetPoint(ppo);
             D2 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del quinto punto privilegiado
             ppo.Message = "\nMarque el punto E : ";
             ppRes = doc.Editor.GetPoint(ppo);
             E1 = ppRes.Value;
+            if (ppRes.Status == PromptStatus.Cancel) return;
             //Selección del quinto punto imagen
             ppo.Message = "\nMarque el punto E' : ";
             ppRes = doc.Editor.GetPoint(ppo);
@@ -451,7 +483,8 @@ namespace Homograf
             };
             Matrix m = new Matrix(a3);
             // Trans is only set by Matriz. It stays null until Def5p or Defpar3d has completed, so
-            // calling Transforma3d directly first fails here.
+            // calling Transforma3d directly first throws MatrizMT here.
+            if (Trans == null) throw (new MatrizMT());
             Matrix mr = Trans*m;
             // Division by w converts the result back to Cartesian coordinates. If a point lies on
             // the plane that the homology sends to infinity, w is 0 and the result is infinite or
@@ -600,6 +633,7 @@ namespace Homograf
             };
             Matrix m = new Matrix(a3);
             // Trans2 is only set by Matriz2D, through Def4p or Defpar.
+            if (Trans2 == null) throw (new MatrizMT());
             Matrix mr = Trans2 * m;
             double[,] a4 =
             {
@@ -618,7 +652,8 @@ namespace Homograf
         {
             Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
             // Prints only the 3D matrix Trans. The 2D matrix Trans2 is never shown. If no 3D
-            // definition was made, Trans is null and this throws.
+            // definition was made, Trans is null and this throws MatrizMT.
+            if (Trans == null) throw (new MatrizMT());
             ed.WriteMessage("\n" + Trans[0, 0] + " " + Trans[0, 1] + " " + Trans[0, 2]+" "+Trans[0,3]+"\n" +
                 Trans[1, 0] + " " + Trans[1, 1] + " " + Trans[1, 2]+" "+Trans[1,3]+"\n" +
                 Trans[2, 0] + " " + Trans[2, 1] + " " + Trans[2, 2]+" "+Trans[2,3]+"\n"+

@@ -96,15 +96,20 @@ namespace Homograf.Tests
             Assert.Equal(new[] { 3, 5, 1, 5, -2, 2, -3, 2, -1, 1, 0, 4, 0.125, 0.25, -0.25, 1 }, escrita);
         }
 
-        //Solo se mira la última solicitud: cancelada, no se pide la selección ni se dibuja nada
+        //Cancelada la primera o la última solicitud, no se pide la selección ni se dibuja nada
         [Theory]
-        [InlineData("DEF4P", 8)]
-        [InlineData("DEFPAR", 8)]
-        [InlineData("DEF5P", 10)]
-        [InlineData("DEFPAR3D", 10)]
-        public void CancelarElUltimoPuntoTerminaElComando(string comando, int puntos)
+        [InlineData("DEF4P", 8, 7)]
+        [InlineData("DEFPAR", 8, 7)]
+        [InlineData("DEF5P", 10, 9)]
+        [InlineData("DEFPAR3D", 10, 9)]
+        [InlineData("DEF4P", 8, 0)]
+        [InlineData("DEFPAR", 8, 0)]
+        [InlineData("DEF5P", 10, 0)]
+        [InlineData("DEFPAR3D", 10, 0)]
+        public void CancelarUnPuntoTerminaElComando(string comando, int puntos, int cancelado)
         {
-            string salida = Ejecuta(Seguidos(new[] { "LINE", "0,0", "2,2", comando }, Enumerable.Repeat("1,1", puntos - 1).ToArray(), new[] { "", "1" }));
+            string salida = Ejecuta(Seguidos(new[] { "LINE", "0,0", "2,2", comando }, Enumerable.Repeat("1,1", cancelado).ToArray(), new[] { "" },
+                Enumerable.Repeat("1,1", puntos - 1 - cancelado).ToArray(), new[] { "1" }));
             Assert.DoesNotContain("Seleccione", salida);
             Assert.EndsWith("Dibujo:\n1 LINE (0,0,0) (2,2,0)\n", salida);
         }
@@ -119,14 +124,16 @@ namespace Homograf.Tests
             Assert.EndsWith("Dibujo:\n1 LINE (0,0,0) (2,2,0)\n", salida);
         }
 
+        //Sin matrices, la línea y el punto dan MatrizMT en TRANSFORMA3D y TRANSFORMA, y MUESTRAMATRIZ también
         [Fact]
-        public void SinMatriz3DNoSeTransformaNiSeMuestra()
+        public void SinMatricesNoSeTransformaNiSeMuestra()
         {
             typeof(Homograf).GetField("Trans", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            string salida = Ejecuta("LINE", "0,0", "2,2", "TRANSFORMA3D", "1", "MUESTRAMATRIZ");
-            Assert.Contains("\nError: Matriz transformacion no existe! Introduzca los pares de puntos con defpar,defpar3d, def4p o def5p", salida);
-            Assert.Contains("MUESTRAMATRIZ\nError: ", salida);
-            Assert.EndsWith("Dibujo:\n1 LINE (0,0,0) (2,2,0)\n", salida);
+            typeof(Homograf).GetField("Trans2", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            string salida = Ejecuta("LINE", "0,0", "2,2", "POINT", "1,1", "TRANSFORMA3D", "1", "TRANSFORMA3D", "2", "TRANSFORMA", "2", "MUESTRAMATRIZ");
+            Assert.Equal(4, Regex.Matches(salida, "\nError: Matriz transformacion no existe! Introduzca los pares de puntos con defpar,defpar3d, def4p o def5p").Count);
+            Assert.Contains("MUESTRAMATRIZ\nError: Matriz", salida);
+            Assert.EndsWith("Dibujo:\n1 LINE (0,0,0) (2,2,0)\n2 POINT (1,1,0)\n", salida);
         }
 
         //Con los puntos imagen iguales a los de origen la matriz 2D es la identidad
