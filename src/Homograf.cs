@@ -658,7 +658,7 @@ namespace Homograf
                 Trans[1, 0] + " " + Trans[1, 1] + " " + Trans[1, 2]+" "+Trans[1,3]+"\n" +
                 Trans[2, 0] + " " + Trans[2, 1] + " " + Trans[2, 2]+" "+Trans[2,3]+"\n"+
                 Trans[3,0]+ " "+Trans[3,1]+" "+Trans[3,2]+" "+Trans[3,3]);
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(Trans.toArray.ToString());
+            ed.WriteMessage(Trans.toArray.ToString());
         }
     }
 }
