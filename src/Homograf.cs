@@ -24,7 +24,6 @@ namespace Homograf
         public void Def4p()
         {
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = doc.Database;
 
             PromptPointResult ppRes;
             Point3d A1, A2, B1, B2, C1, C2, D1, D2;
@@ -82,7 +81,6 @@ namespace Homograf
         public void Defpar()
         {
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = doc.Database;
 
             PromptPointResult ppRes;
             Point3d A1, A2, B1, B2, C1, C2, D1, D2;
@@ -142,7 +140,6 @@ namespace Homograf
         public void Def5p()
         {
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = doc.Database;
 
             PromptPointResult ppRes;
             Point3d A1, A2, B1, B2, C1, C2, D1, D2,E1,E2;
@@ -221,7 +218,6 @@ namespace Homograf
         public void Defpar3d()
         {
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = doc.Database;
 
             PromptPointResult ppRes;
             Point3d A1, A2, B1, B2, C1, C2, D1, D2, E1, E2;
