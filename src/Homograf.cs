@@ -460,9 +460,7 @@ namespace Homograf
                             {mr[12,0],mr[13,0],mr[14,0],1}
 
             };
-            Matrix mr2 = new Matrix(a3);
-
-            Trans = mr2;
+            Trans = new Matrix(a3);
         }
 
         //Transformación de un punto 3d con la matriz Trans
@@ -492,8 +490,7 @@ namespace Homograf
                 {mr[2,0]/mr[3,0]},
                 {mr[3,0]/mr[3,0]}
             };
-            Point3d R = new Point3d(a4[0, 0], a4[1, 0], a4[2, 0]);
-            return R;
+            return new Point3d(a4[0, 0], a4[1, 0], a4[2, 0]);
         }
 
 
@@ -611,9 +608,7 @@ namespace Homograf
                             {mr[3,0],mr[4,0],mr[5,0]},
                             {mr[6,0],mr[7,0],1}
             };
-            Matrix mr2 = new Matrix(a3);
-
-            Trans2 = mr2;
+            Trans2 = new Matrix(a3);
         }
        
 
@@ -638,8 +633,7 @@ namespace Homograf
                 {mr[2,0]/mr[2,0]}
             };
             // The result is always placed at Z=0, whatever the Z of the source point.
-            Point3d R = new Point3d(a4[0, 0], a4[1, 0],0);
-            return R;
+            return new Point3d(a4[0, 0], a4[1, 0],0);
         }
 
         //Método que muestra la matriz Trans en la línea de comandos de AutoCAD
